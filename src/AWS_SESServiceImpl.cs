@@ -45,7 +45,7 @@ namespace vs.com.galretro.cloud.amazon.service
                     {
                         Console.WriteLine("IAWS_SES_API.send(): change network in WIFI: failed !");
                         s_IsRunning = false;
-                        return;
+                        throw new TimeoutException();
                     }
                 }
 
@@ -85,6 +85,7 @@ namespace vs.com.galretro.cloud.amazon.service
             catch(Exception exp)
             {
                 Console.WriteLine("IAWS_SES_API.send(): EXP = {0}", exp.Message);
+                throw new FaultException(exp.Message);
             }
             finally
             {

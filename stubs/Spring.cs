@@ -1,5 +1,4 @@
-// Stand-in for Spring.NET (Spring.Core): one context whose objects are the id/type pairs
-// of the "spring" section of the application's settings file.
+// Stand-in for Spring.NET (Spring.Core): its objects are the id/type pairs of the "spring" settings.
 using System;
 using System.Collections;
 using System.Configuration;

@@ -9,7 +9,7 @@ using Xunit;
 
 public class SendTests
 {
-    // Waits for the file dialog, then runs the xdotool commands sKeys.
+    // Waits for the file dialog, then runs the commands sKeys.
     static void Answer(string sKeys)
     {
         Process.Start("bash", "-c \"xdotool search --sync --onlyvisible --name ^Open$; sleep 1; " + sKeys + "\"");
@@ -31,8 +31,9 @@ public class SendTests
         api.send("", "", "");
         Answer("xdotool key Escape");
         api.send("Cancelled", "", "");
+        Answer("kill " + smtp.Id + "; " + sChoose);
+        Assert.Throws<FaultException>(() => api.send("", "", ""));
         host.Close();
-        smtp.Kill();
         string sMails = smtp.StandardOutput.ReadToEnd();
         Assert.Equal(2, Regex.Matches(sMails, "MESSAGE FOLLOWS").Count);
         Assert.Contains("Subject: Monthly report", sMails);
